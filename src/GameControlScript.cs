@@ -5,7 +5,6 @@ using GoogleMobileAds.Api;
 using Soomla.Store.Example;
 using Soomla.Store;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using UnityEngine.SocialPlatforms;
 using System;
 using System.IO;
@@ -125,7 +124,7 @@ public class GameControlScript : MonoBehaviour {
 
 		//Game Over
 		objGameOver = GameObject.FindWithTag("GameOver");
-		// Cleared here, but nothing shown sets it, so PointScored is never blocked by it.
+		// Cleared here; GameOver sets it, so PointScored counts no point after the game ends.
 		restart = false;
 		startGameOver = false;
 		objRetry = GameObject.Find("RetryButton");
@@ -275,6 +274,7 @@ public class GameControlScript : MonoBehaviour {
 
 	public void GameOver() { 
 		//GameOver, bloquear processamento POints
+		restart = true;
 		
 		SoundManagerScript.instance.PlaySingle (gameOverSound);
 
