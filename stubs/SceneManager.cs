@@ -53,6 +53,7 @@ namespace UnityEngine.SceneManagement {
 			if (pending != null) Load(pending.Value);
 		}
 
+		// OnLevelWasLoaded goes to the scripts that lived through the load; the new scene's own have just had Awake.
 		static void Load(int index) {
 			pending = null;
 			foreach (GameObject g in objects.Where(g => !g.kept).ToArray()) Object.Destroy(g);
