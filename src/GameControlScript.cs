@@ -7,6 +7,7 @@ using Soomla.Store;
 using GooglePlayGames;
 using UnityEngine.SocialPlatforms;
 using System;
+using System.Collections;
 using System.IO;
 
 
@@ -261,7 +262,10 @@ public class GameControlScript : MonoBehaviour {
 	{
 		string adUnitId = "AD_UNIT_ID";
 		
-		// Initialize an InterstitialAd.
+		// Initialize an InterstitialAd, releasing the one before it.
+		if (this.interstitial != null) {
+			this.interstitial.Destroy();
+		}
 		this.interstitial = new InterstitialAd(adUnitId);
 		
 		// Create an empty ad request.
@@ -427,14 +431,19 @@ public class GameControlScript : MonoBehaviour {
 	public void ShareButton() {
 
 		SoundManagerScript.instance.PlaySingle (clickSound);
+		StartCoroutine ("ShareScreen");
+	}
 
+	IEnumerator ShareScreen() {
+		// The screen is read once the frame has been rendered.
+		yield return new WaitForEndOfFrame ();
 		
 
 		int width = Screen.width;
 		int height = Screen.height;
 		Texture2D tex = new Texture2D( width, height, TextureFormat.RGB24, false );
-		// ReadPixels copies from the active render target, so the capture is the screen as drawn
-		// at this point.
+		// ReadPixels copies from the active render target, which at the end of the frame holds the
+		// screen as drawn.
 		tex.ReadPixels( new Rect(0, 0, width, height), 0, 0);
 		tex.Apply();
 		
@@ -445,7 +454,7 @@ public class GameControlScript : MonoBehaviour {
 		string path = "/mnt/sdcard/DCIM/Camera/";
 		// The timestamp name gives a new file each second; a second share in the same second
 		// overwrites it.
-		string img = System.DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".jpg";
+		string img = System.DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".png";
 		string fileName = Path.Combine(path, img);
 
 		if(!Directory.Exists(path)){
@@ -455,7 +464,7 @@ public class GameControlScript : MonoBehaviour {
 		File.WriteAllBytes(fileName, imgBytes);
 
 		AndroidJavaClass jclass = new AndroidJavaClass("android.net.Uri");
-		AndroidJavaObject jo = jclass.CallStatic<AndroidJavaObject>("parse", fileName);
+		AndroidJavaObject jo = jclass.CallStatic<AndroidJavaObject>("parse", "file://" + fileName);
 		
 
 		AndroidJavaClass shareIntentClass = new AndroidJavaClass("android.content.Intent");
@@ -463,7 +472,7 @@ public class GameControlScript : MonoBehaviour {
 		
 		intentObject.Call<AndroidJavaObject>("setAction", shareIntentClass.GetStatic<string>("ACTION_SEND"));
 		intentObject.Call<AndroidJavaObject>("putExtra", shareIntentClass.GetStatic<string>("EXTRA_STREAM"), jo);
-		intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+		intentObject.Call<AndroidJavaObject>("setType", "image/png");
 		
 		AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");

@@ -40,7 +40,7 @@ public class InicialScript : MonoBehaviour {
 	}
 	
 	void FixedUpdate() {
-		objLogo.GetComponent<SpriteRenderer>().color = Color.Lerp(objLogo.GetComponent<SpriteRenderer>().color , new Color (255,255,255,1), Time.deltaTime * velocidadeFade);
+		objLogo.GetComponent<SpriteRenderer>().color = Color.Lerp(objLogo.GetComponent<SpriteRenderer>().color , new Color (1,1,1,1), Time.deltaTime * velocidadeFade);
 
 		
 		

@@ -1,5 +1,6 @@
-// Stand-in for Unity's renderer: nothing is drawn here, so a capture of the screen is a blank image
-// of its size, encoded as real PNG bytes.
+// Stand-in for Unity's renderer: nothing is drawn here, so a capture of the screen, which can be read
+// only once its frame is drawn, is a blank image of its size, encoded as real PNG bytes.
+using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -22,7 +23,9 @@ namespace UnityEngine {
 			this.height = height;
 		}
 
-		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void ReadPixels(Rect source, int destX, int destY) {
+			if (!SceneManagement.SceneManager.drawn) throw new InvalidOperationException("the screen is read before its frame is drawn");
+		}
 		public void Apply() { }
 
 		// 8-bit RGB, every row a filter byte and black pixels.

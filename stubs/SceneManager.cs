@@ -11,7 +11,7 @@ namespace UnityEngine.SceneManagement {
 		public const float step = 0.02f;
 		internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
 		internal static readonly List<GameObject> objects = new List<GameObject>();
-		internal static bool building;
+		internal static bool building, drawn;
 		internal static int? pending;
 		internal static int loadedLevel;
 
@@ -35,7 +35,8 @@ namespace UnityEngine.SceneManagement {
 			Application.hasQuit = false;
 		}
 
-		// One frame: Start, FixedUpdate (unless time stands still), the host's input, Update, coroutines, then a requested load.
+		// One frame: Start, FixedUpdate (unless time stands still), the host's input, Update, coroutines,
+		// the drawing, coroutines that wait for the frame's end, then a requested load.
 		public static void Frame(Action input = null) {
 			Time.deltaTime = step * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -49,7 +50,10 @@ namespace UnityEngine.SceneManagement {
 			}
 			input?.Invoke();
 			foreach (MonoBehaviour s in scripts) Send(s, "Update");
-			foreach (MonoBehaviour s in scripts) s.RunRoutines();
+			foreach (MonoBehaviour s in scripts) s.RunRoutines(false);
+			drawn = true;
+			foreach (MonoBehaviour s in scripts) s.RunRoutines(true);
+			drawn = false;
 			if (pending != null) Load(pending.Value);
 		}
 

@@ -140,7 +140,8 @@ namespace UnityEngine {
 			routines = new List<Routine>();
 		}
 
-		// The first step runs at once; the rest after the Update of the frame where its wait is over.
+		// The first step runs at once; the rest after the Update of the frame where its wait is over,
+		// or once that frame is drawn for a wait for its end.
 		public void StartCoroutine(string methodName) {
 			Routine routine = new Routine { name = methodName, steps = (IEnumerator)SceneManager.Send(this, methodName) };
 			if (routine.Step()) routines.Add(routine);
@@ -148,9 +149,9 @@ namespace UnityEngine {
 
 		public void StopCoroutine(string methodName) { routines.RemoveAll(r => r.name == methodName); }
 
-		internal void RunRoutines() {
+		internal void RunRoutines(bool endOfFrame) {
 			foreach (Routine r in routines.ToArray()) {
-				if (Time.time >= r.resume && !r.Step()) routines.Remove(r);
+				if (r.endOfFrame == endOfFrame && Time.time >= r.resume && !r.Step()) routines.Remove(r);
 			}
 		}
 	}
@@ -159,10 +160,12 @@ namespace UnityEngine {
 		internal string name;
 		internal IEnumerator steps;
 		internal float resume;
+		internal bool endOfFrame;
 
 		internal bool Step() {
 			if (!steps.MoveNext()) return false;
 			resume = Time.time + ((steps.Current as WaitForSeconds)?.seconds ?? 0);
+			endOfFrame = steps.Current is WaitForEndOfFrame;
 			return true;
 		}
 	}
@@ -171,6 +174,8 @@ namespace UnityEngine {
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
+
+	public class WaitForEndOfFrame { }
 
 	public struct Vector2 {
 		public float x, y;

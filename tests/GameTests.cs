@@ -220,16 +220,17 @@ public class GameTests {
 		StartGame("die");
 		AndroidJavaObject.calls.Clear();
 		Do("tap share");
-		string file = AndroidJavaObject.calls[0].Split('(', ')')[1];
-		Assert.Matches(@"^/mnt/sdcard/DCIM/Camera/\d{8}_\d{6}\.jpg$", file);
+		string uri = AndroidJavaObject.calls[0].Split('(', ')')[1];
+		Assert.Matches(@"^file:///mnt/sdcard/DCIM/Camera/\d{8}_\d{6}\.png$", uri);
+		string file = uri.Substring("file://".Length);
 		byte[] png = File.ReadAllBytes(file);
 		File.Delete(file);
 		// The signature, then the header's width 480 and height 800.
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
 		Assert.Equal(new byte[] { 0, 0, 1, 224, 0, 0, 3, 32 }, png.Skip(16).Take(8));
-		Assert.Contains("android.content.Intent.putExtra(android.content.Intent.EXTRA_STREAM, android.net.Uri.parse(" + file + "))", AndroidJavaObject.calls);
+		Assert.Contains("android.content.Intent.putExtra(android.content.Intent.EXTRA_STREAM, android.net.Uri.parse(" + uri + "))", AndroidJavaObject.calls);
 		Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.startActivity(android.content.Intent.createChooser(android.content.Intent, Share))", AndroidJavaObject.calls);
-		Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.sendBroadcast(android.content.Intent(android.intent.action.MEDIA_SCANNER_SCAN_FILE, android.net.Uri.parse(file://" + file + ")))", AndroidJavaObject.calls);
+		Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.sendBroadcast(android.content.Intent(android.intent.action.MEDIA_SCANNER_SCAN_FILE, android.net.Uri.parse(" + uri + ")))", AndroidJavaObject.calls);
 	}
 
 	[Fact]
