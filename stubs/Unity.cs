@@ -160,12 +160,11 @@ namespace UnityEngine {
 		internal string name;
 		internal IEnumerator steps;
 		internal float resume;
-		internal bool endOfFrame;
+		internal bool endOfFrame => steps.Current is WaitForEndOfFrame;
 
 		internal bool Step() {
 			if (!steps.MoveNext()) return false;
 			resume = Time.time + ((steps.Current as WaitForSeconds)?.seconds ?? 0);
-			endOfFrame = steps.Current is WaitForEndOfFrame;
 			return true;
 		}
 	}
