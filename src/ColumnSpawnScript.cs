@@ -53,7 +53,7 @@ public class ColumnSpawnScript: MonoBehaviour {
 
 		columns = new GameObject[columnPoolSize];
 		for(int i = 0; i < columnPoolSize; i++) {
-			columns[i] = (GameObject)Instantiate(columnPrefab);
+			columns[i] = Instantiate(columnPrefab);
 		}
 
 		// Started by name so that StopCoroutine with the same string can stop it.
