@@ -13,7 +13,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job of the game, driven through the example's scenes, frames and commands.
+/// What the player can do in the game, driven through the example's scenes, frames and commands.
 /// </summary>
 public class GameTests {
 
